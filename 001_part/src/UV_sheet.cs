@@ -3,6 +3,13 @@ using UnityEngine;
 [System.Serializable]
 public partial class UV_sheet : MonoBehaviour {
 
+	public float scrollSpeed;
+	public int countX;
+	public int countY;
+	public Vector2 singleTexSize;
+	public float offsetX;
+	public float offsetY;
+
 	public UV_sheet()
 	{
 		this.scrollSpeed = 5;
