@@ -1,0 +1,55 @@
+// Stand-in for the IronSource ad SDK: no ad network is here. The agent keeps what it was asked and
+// answers nothing by itself; whoever plays the network (a test) raises IronSourceEvents.
+using System;
+
+public class IronSourceConfig
+{
+    public static IronSourceConfig Instance = new IronSourceConfig();
+    public bool clientSideCallbacks;
+    public void setClientSideCallbacks(bool status) => clientSideCallbacks = status;
+}
+
+public class IronSource
+{
+    public static IronSource Agent = new IronSource();
+    public string appKey, userId;
+    public bool adaptersDebug, integrationValidated, interstitialReady;
+    public int interstitialLoads;
+
+    // No device here, so no advertising id: the zero id that a device reports when tracking is off.
+    public string getAdvertiserId() => "00000000-0000-0000-0000-000000000000";
+    public void setAdaptersDebug(bool enabled) => adaptersDebug = enabled;
+    public void setUserId(string id) => userId = id;
+    public void init(string key) => appKey = key;
+    public void validateIntegration() => integrationValidated = true;
+    public void loadInterstitial() => interstitialLoads++;
+    public bool isInterstitialReady() => interstitialReady;
+}
+
+public class IronSourceEvents
+{
+    public static Action onRewardedVideoAdOpenedEvent, onRewardedVideoAdClosedEvent, onRewardedVideoAdStartedEvent, onRewardedVideoAdEndedEvent;
+    public static Action<bool> onRewardedVideoAvailabilityChangedEvent;
+    public static Action<IronSourcePlacement> onRewardedVideoAdRewardedEvent, onRewardedVideoAdClickedEvent;
+    public static Action<IronSourceError> onRewardedVideoAdShowFailedEvent, onInterstitialAdLoadFailedEvent, onInterstitialAdShowFailedEvent;
+    public static Action onInterstitialAdReadyEvent, onInterstitialAdShowSucceededEvent, onInterstitialAdClickedEvent, onInterstitialAdOpenedEvent, onInterstitialAdClosedEvent;
+    public static bool is_need_load_interstitial;
+}
+
+public class IronSourcePlacement
+{
+    private string rewardName_;
+    private int rewardAmount_;
+    public IronSourcePlacement(string rewardName, int rewardAmount) { rewardName_ = rewardName; rewardAmount_ = rewardAmount; }
+    public string getRewardName() => rewardName_;
+    public int getRewardAmount() => rewardAmount_;
+}
+
+public class IronSourceError
+{
+    private int code_;
+    private string description_;
+    public IronSourceError(int code, string description) { code_ = code; description_ = description; }
+    public int getCode() => code_;
+    public string getDescription() => description_;
+}
