@@ -1,0 +1,10 @@
+namespace fr
+{
+    public abstract class BaseAction
+    {
+        /// <summary>
+        /// Advances the action; true once it is done.
+        /// </summary>
+        public abstract bool Tick(float dt);
+    }
+}
