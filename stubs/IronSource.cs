@@ -36,20 +36,14 @@ public class IronSourceEvents
     public static bool is_need_load_interstitial;
 }
 
-public class IronSourcePlacement
+public class IronSourcePlacement(string rewardName, int rewardAmount)
 {
-    private string rewardName_;
-    private int rewardAmount_;
-    public IronSourcePlacement(string rewardName, int rewardAmount) { rewardName_ = rewardName; rewardAmount_ = rewardAmount; }
-    public string getRewardName() => rewardName_;
-    public int getRewardAmount() => rewardAmount_;
+    public string getRewardName() => rewardName;
+    public int getRewardAmount() => rewardAmount;
 }
 
-public class IronSourceError
+public class IronSourceError(int code, string description)
 {
-    private int code_;
-    private string description_;
-    public IronSourceError(int code, string description) { code_ = code; description_ = description; }
-    public int getCode() => code_;
-    public string getDescription() => description_;
+    public int getCode() => code;
+    public string getDescription() => description;
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset bundles. Unity's bundle format is not rebuilt: a bundle file is a zip
+// Stand-in for Unity's asset bundles and WWW. Unity's bundle format is not rebuilt: a bundle file is a zip
 // archive whose entries are its assets by name, and the manifest asset is text, a line a bundle:
 // "name hash dependency...".
 using System;
@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -74,5 +75,20 @@ namespace UnityEngine
     {
         public byte[] bytes { get; internal set; }
         public string text => Encoding.UTF8.GetString(bytes);
+    }
+
+    // Waits as an AsyncOperation does. Reads file:// URLs from disk ("file:///" and an absolute path
+    // too) and hands other URLs to WebClient.
+    public class WWW : AsyncOperation
+    {
+        public WWW(string url) => task_ = Task.Run(() => url.StartsWith("file://") ? File.ReadAllBytes(LocalPath(url)) : new WebClient().DownloadData(url));
+        public byte[] bytes => ((Task<byte[]>)task_).Result;
+        public string error => task_.Exception?.InnerException.Message;
+
+        static string LocalPath(string url)
+        {
+            string path = url.Substring(7).TrimStart('/');
+            return Path.IsPathRooted(path) ? path : "/" + path;
+        }
     }
 }

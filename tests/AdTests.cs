@@ -1,24 +1,30 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 
 public class AdTests
 {
-    // A fresh SDK with no subscribers, then the handler's start.
-    static void Init()
+    List<object> got_ = new List<object>();
+
+    // A fresh SDK with no subscribers, the handler started, and its plain actions recording their names.
+    void Init()
     {
-        foreach (var field in typeof(IronSourceEvents).GetFields())
+        foreach (FieldInfo field in typeof(IronSourceEvents).GetFields())
             field.SetValue(null, null);
         IronSource.Agent = new IronSource();
         IronSourceHandler.Init();
+        foreach (FieldInfo field in typeof(IronSourceHandler).GetFields())
+            field.SetValue(null, field.FieldType == typeof(Action) ? () => got_.Add(field.Name.Substring(2)) : null);
     }
 
     [Fact]
     public void InitStartsTheSdkAndRequestsOneInterstitial()
     {
         StringWriter log = new StringWriter();
-        System.Console.SetOut(log);
+        Console.SetOut(log);
         Init();
         Assert.True(IronSourceConfig.Instance.clientSideCallbacks && IronSource.Agent.adaptersDebug && IronSource.Agent.integrationValidated);
         Assert.Contains("getAdvertiserId : 00000000-0000-0000-0000-000000000000", log.ToString());
@@ -32,17 +38,10 @@ public class AdTests
     public void RewardedVideoEventsReachTheirActions()
     {
         Init();
-        List<object> got = new List<object>();
         IronSourcePlacement placement = new IronSourcePlacement("coins", 5);
-        IronSourceHandler.onRewardedVideoAdRewardedEvent = p => got.Add(p);
-        IronSourceHandler.onRewardedVideoAvailabilityChangedEvent = canShow => got.Add(canShow);
-        IronSourceHandler.onRewardedVideoAdOpenedEvent = () => got.Add("opened");
-        IronSourceHandler.onRewardedVideoAdStartedEvent = () => got.Add("started");
-        IronSourceHandler.onRewardedVideoAdEndedEvent = () => got.Add("ended");
-        IronSourceHandler.onRewardedVideoAdClosedEvent = () => got.Add("closed");
-        IronSourceHandler.onRewardedVideoAdShowFailedEvent = () => got.Add("show failed");
-        IronSourceHandler.onRewardedVideoAdClickedEvent = null;
-
+        IronSourceEvents.onRewardedVideoAdRewardedEvent(placement); // nobody assigned: skipped
+        IronSourceHandler.onRewardedVideoAdRewardedEvent = p => got_.Add(p);
+        IronSourceHandler.onRewardedVideoAvailabilityChangedEvent = canShow => got_.Add(canShow);
         IronSourceEvents.onRewardedVideoAvailabilityChangedEvent(true);
         IronSourceEvents.onRewardedVideoAdOpenedEvent();
         IronSourceEvents.onRewardedVideoAdStartedEvent();
@@ -51,23 +50,15 @@ public class AdTests
         IronSourceEvents.onRewardedVideoAdRewardedEvent(placement);
         IronSourceEvents.onRewardedVideoAdClosedEvent();
         IronSourceEvents.onRewardedVideoAdShowFailedEvent(new IronSourceError(520, "no ad"));
-        Assert.Equal(new object[] { true, "opened", "started", "ended", placement, "closed", "show failed" }, got);
+        Assert.Equal(new object[] { true, "RewardedVideoAdOpenedEvent", "RewardedVideoAdStartedEvent", "RewardedVideoAdClickedEvent",
+            "RewardedVideoAdEndedEvent", placement, "RewardedVideoAdClosedEvent", "RewardedVideoAdShowFailedEvent" }, got_);
     }
 
     [Fact]
-    public void InterstitialEventsReachTheirActionsAndCloseOrFailureAsksForAReload()
+    public void InterstitialEventsReachTheirActionsAndCloseOrLoadFailureAsksForAReload()
     {
         Init();
-        List<string> got = new List<string>();
-        IronSourceHandler.onInterstitialAdReadyEven = () => got.Add("ready");
-        IronSourceHandler.onInterstitialAdOpenedEvent = () => got.Add("opened");
-        IronSourceHandler.onInterstitialAdShowSucceededEvent = () => got.Add("shown");
-        IronSourceHandler.onInterstitialAdClickedEvent = () => got.Add("clicked");
-        IronSourceHandler.onInterstitialAdShowFailedEvent = () => got.Add("show failed");
-        IronSourceHandler.onInterstitialAdClosedEvent = () => got.Add("closed");
-        IronSourceHandler.onInterstitialAdLoadFailedEvent = () => got.Add("load failed");
         IronSourceError error = new IronSourceError(509, "no fill");
-
         IronSourceEvents.onInterstitialAdReadyEvent();
         IronSourceEvents.onInterstitialAdOpenedEvent();
         IronSourceEvents.onInterstitialAdShowSucceededEvent();
@@ -79,24 +70,22 @@ public class AdTests
         IronSourceEvents.is_need_load_interstitial = false;
         IronSourceEvents.onInterstitialAdLoadFailedEvent(error);
         Assert.True(IronSourceEvents.is_need_load_interstitial);
-        Assert.Equal(new[] { "ready", "opened", "shown", "clicked", "show failed", "closed", "load failed" }, got);
+        Assert.Equal(new[] { "InterstitialAdReadyEven", "InterstitialAdOpenedEvent", "InterstitialAdShowSucceededEvent", "InterstitialAdClickedEvent",
+            "InterstitialAdShowFailedEvent", "InterstitialAdClosedEvent", "InterstitialAdLoadFailedEvent" }, got_);
     }
 
     [Fact]
     public void LoadInterstitialAsksOnlyWhenNoneIsReadyOrPending()
     {
         Init();
-        IronSourceEvents.onInterstitialAdLoadFailedEvent(new IronSourceError(509, "no fill"));
         IronSourceHandler.LoadInterstitial();
         IronSourceHandler.LoadInterstitial();
         Assert.Equal(2, IronSource.Agent.interstitialLoads);
         IronSourceEvents.onInterstitialAdLoadFailedEvent(new IronSourceError(509, "no fill"));
         IronSourceHandler.LoadInterstitial();
-        Assert.Equal(3, IronSource.Agent.interstitialLoads);
-        IronSourceEvents.onInterstitialAdReadyEvent();
-        IronSourceHandler.LoadInterstitial(); // the ready one was shown meanwhile
+        IronSourceEvents.onInterstitialAdReadyEvent(); // and shown meanwhile
+        IronSourceHandler.LoadInterstitial();
         Assert.Equal(4, IronSource.Agent.interstitialLoads);
-        IronSourceEvents.onInterstitialAdReadyEvent();
         IronSource.Agent.interstitialReady = true;
         IronSourceHandler.LoadInterstitial();
         Assert.Equal(4, IronSource.Agent.interstitialLoads);

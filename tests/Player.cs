@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using fr;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The player's part in the tests: a fresh install with these bundles in StreamingAssets, and frames.
@@ -25,6 +26,20 @@ static class Player
         Assert.False(loaded);
         Frames(() => loaded);
         return manager;
+    }
+
+    // Laid out as StartUI expects: "Update" holding "NoticeTxt" and "PercentTxt", each with a Text.
+    public static GameObject StartScreen()
+    {
+        GameObject screen = new GameObject("StartUI"), panel = new GameObject("Update");
+        panel.transform.parent = screen.transform;
+        foreach (string name in new[] { "NoticeTxt", "PercentTxt" })
+        {
+            GameObject text = new GameObject(name);
+            text.transform.parent = panel.transform;
+            text.AddComponent<Text>();
+        }
+        return screen;
     }
 
     public static void Frames(Func<bool> until)

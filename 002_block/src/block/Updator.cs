@@ -20,6 +20,7 @@ namespace block {
 			if (updator_.IsNeedExtract ()) {
 				EnterExtractCheck ();
 			} else {
+				EnterUpdateCheck ();
 			}
 			// Stored after the first phase starts. That order is harmless because Complete is
 			// reached only from Tick.
