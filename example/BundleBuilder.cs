@@ -1,10 +1,6 @@
-// The Unity editor's part: writes asset bundles as the stand-in reads them, each bundle a zip of its
-// one asset, and the manifest bundle, named after the folder, a line a bundle: "name hash dependency...".
-using System;
-using System.IO;
+// The Unity editor's part: writes bundles of one asset each, and the manifest bundle named after the
+// folder. A bundle's hash is its content in hex.
 using System.IO.Compression;
-using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 
 public static class BundleBuilder
@@ -12,7 +8,7 @@ public static class BundleBuilder
     public static void Build(string folder, params (string name, string dependencies, string asset, string text)[] bundles)
     {
         Write(Path.Combine(folder, Path.GetFileName(folder)), "AssetBundleManifest", string.Join("\n", bundles.Select(bundle =>
-            bundle.name + " " + Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(bundle.asset + bundle.text))) + " " + bundle.dependencies)));
+            bundle.name + " " + Convert.ToHexString(Encoding.UTF8.GetBytes(bundle.asset + bundle.text)) + " " + bundle.dependencies)));
         foreach (var bundle in bundles)
             Write(Path.Combine(folder, bundle.name), bundle.asset, bundle.text);
     }

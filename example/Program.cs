@@ -1,37 +1,32 @@
-// The start. Unity would load the scene and run its frames; this does that host's part and no
-// more: it creates the scene's GameObjects with the project's components, steps frames through the
-// stand-in engine and prints what the components did.
+// The start, doing the Unity player's part: lays out its data, creates the scene's GameObjects with
+// the project's components, steps frames and prints what they did.
 using UnityEngine;
 using static System.Console;
+
+Application.dataPath = Path.Combine(Path.GetTempPath(), "block-player");
+BundleBuilder.Build(Application.streamingAssetsPath, ("common/shaders", "", "shaders", "Unlit"));
+fr.UnityEventPublisher.onApplicationFocusEvent = focus => WriteLine("focus reached the game: " + focus);
+new GameObject("main").AddComponent<block.Main>();
 
 GameObject sheet = new GameObject("sheet");
 Material material = sheet.AddComponent<Renderer>().material;
 sheet.AddComponent<UV_sheet>();
 
-GameObject chain = new GameObject("chain"), left = new GameObject("left"), right = new GameObject("right");
-ParticleSystemRenderer[] particles = { Child(chain, "beam"), Child(chain, "glow") };
-GameObject src = new GameObject("src"), dest = new GameObject("dest");
-src.transform.position = new Vector3(0, 1, 0);
+GameObject chain = new GameObject("chain");
+ParticleSystemRenderer particles = chain.AddComponent<ParticleSystemRenderer>();
 ChainController controller = new GameObject("chain_controller").AddComponent<ChainController>();
-controller.chain = chain;
-controller.left = left;
-controller.right = right;
-controller.SetChain(src, dest, 1f);
+(controller.chain, controller.left, controller.right) = (chain, new GameObject("left"), new GameObject("right"));
+controller.SetChain(new GameObject("src"), new GameObject("dest"), 1f);
 
 for (int frame = 1; frame <= 5; frame++)
 {
-    dest.transform.position = new Vector3(frame, 0, 1);
+    controller.dest.transform.position = new Vector3(frame, 0, 1);
     Host.Step(0.1f);
-    WriteLine($"frame {frame}: sheet offset {material.GetTextureOffset("_MainTex")}; chain at {chain.transform.localPosition}, " +
-        $"rotation {chain.transform.rotation}, stretch {particles[0].lengthScale:F2}, right end at {right.transform.localPosition}");
+    WriteLine($"frame {frame}: sheet offset {material.GetTextureOffset("_MainTex")}; chain at {chain.transform.localPosition} turned {chain.transform.rotation}, " +
+        $"stretch {particles.lengthScale:F2}; screen kept awake: {Screen.sleepTimeout == SleepTimeout.NeverSleep}");
+    Thread.Sleep(20);
 }
-Object.Destroy(dest);
+Host.Focus(false);
+GameObject.Destroy(controller.dest);
 Host.Step(0.1f);
-WriteLine($"dest destroyed: chain shown {chain.activeSelf}, left end {left.activeSelf}, right end {right.activeSelf}");
-
-static ParticleSystemRenderer Child(GameObject parent, string name)
-{
-    GameObject child = new GameObject(name);
-    child.transform.parent = parent.transform;
-    return child.AddComponent<ParticleSystemRenderer>();
-}
+WriteLine($"dest destroyed: chain and ends shown {chain.activeSelf} {controller.left.activeSelf} {controller.right.activeSelf}");

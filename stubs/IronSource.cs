@@ -1,6 +1,5 @@
-// Stand-in for the IronSource ad SDK: no ad network is here. The agent keeps what it was asked and
-// answers nothing by itself; whoever plays the network (a test) raises IronSourceEvents.
-using System;
+// Stand-in for the IronSource ad SDK, with no ad network: the agent keeps what it was asked, and
+// whoever plays the network (a test) raises IronSourceEvents.
 
 public class IronSourceConfig
 {
@@ -16,7 +15,7 @@ public class IronSource
     public bool adaptersDebug, integrationValidated, interstitialReady;
     public int interstitialLoads;
 
-    // No device here, so no advertising id: the zero id that a device reports when tracking is off.
+    // No device here: the id that a device reports when tracking is off.
     public string getAdvertiserId() => "00000000-0000-0000-0000-000000000000";
     public void setAdaptersDebug(bool enabled) => adaptersDebug = enabled;
     public void setUserId(string id) => userId = id;

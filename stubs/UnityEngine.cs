@@ -1,11 +1,12 @@
-// Stand-in for the Unity engine: not the engine, only the members that the project's scripts call,
-// and Host, which plays the Unity player's part of running a scene frame by frame.
-using System;
+// Stand-in for the Unity engine: only the members that the project's scripts call, and Host, which
+// plays the Unity player's part of running a scene frame by frame. Unity's bundle format is not
+// rebuilt: a bundle file is a zip of its assets by name; the manifest asset is text, a line a
+// bundle: "name hash dependency...".
 using System.Collections;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
+using System.IO.Compression;
+using System.Net;
 using System.Reflection;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -21,11 +22,8 @@ namespace UnityEngine
             return a_gone || b_gone ? a_gone && b_gone : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override bool Equals(object other) => this == other as Object;
-        public override int GetHashCode() => base.GetHashCode();
 
         public static void Destroy(Object obj) => obj.Destroyed();
-        // The host runs one scene, so nothing is unloaded anyway.
         public static void DontDestroyOnLoad(Object obj) { }
         internal virtual void Destroyed() => destroyed_ = true;
     }
@@ -35,7 +33,6 @@ namespace UnityEngine
         internal List<Component> components_ = new List<Component>();
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
-        internal bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public GameObject(string name)
         {
@@ -44,7 +41,7 @@ namespace UnityEngine
         }
         public void SetActive(bool value) => activeSelf = value;
 
-        // Awake runs at once, as in Unity.
+        // Awake runs at once.
         public T AddComponent<T>() where T : Component, new()
         {
             T component = new T { gameObject = this };
@@ -62,9 +59,8 @@ namespace UnityEngine
 
         internal override void Destroyed()
         {
-            foreach (Transform child in transform.children_.ToArray())
+            foreach (Transform child in transform.children_)
                 child.gameObject.Destroyed();
-            transform.parent = null;
             foreach (Component component in components_.ToArray())
                 component.Destroyed();
             base.Destroyed();
@@ -97,12 +93,8 @@ namespace UnityEngine
             get => parent_;
             set { parent_?.children_.Remove(this); parent_ = value; value?.children_.Add(this); }
         }
-        // Parents only move their children here; their rotation and scale are not applied.
-        public Vector3 position
-        {
-            get => parent_ == null ? localPosition : parent_.position + localPosition;
-            set => localPosition = parent_ == null ? value : value - parent_.position;
-        }
+        // Parents don't move their children here: the world position is the local one.
+        public Vector3 position { get => localPosition; set => localPosition = value; }
         public Transform Find(string name) => children_.Find(child => child.gameObject.name == name);
     }
 
@@ -111,7 +103,7 @@ namespace UnityEngine
         internal bool started_;
         internal List<Coroutine> coroutines_ = new List<Coroutine>();
 
-        // The first part runs at once, as in Unity; the rest is stepped by Host.
+        // The first part runs at once; Host steps the rest.
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             Coroutine coroutine = new Coroutine { routine_ = routine, done_ = !routine.MoveNext() };
@@ -120,22 +112,16 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-        internal virtual bool keepWaiting => false;
-    }
+    public class YieldInstruction { internal virtual bool keepWaiting => false; }
 
-    public sealed class Coroutine : YieldInstruction
+    public class Coroutine : YieldInstruction
     {
         internal IEnumerator routine_;
         internal bool done_;
         internal override bool keepWaiting => !done_;
     }
 
-    /// <summary>
-    /// The Unity player's loop, driven by the example and the tests: Step runs one frame, Focus
-    /// reports a focus change. Messages are sent by name, as Unity sends them, to active objects.
-    /// </summary>
+    // The player's loop, driven by the example and the tests. Messages go by name to active objects.
     public static class Host
     {
         internal static List<MonoBehaviour> behaviours_ = new List<MonoBehaviour>();
@@ -148,10 +134,8 @@ namespace UnityEngine
             foreach (MonoBehaviour behaviour in Active())
             {
                 foreach (Coroutine coroutine in behaviour.coroutines_.ToArray())
-                {
-                    if (!coroutine.done_ && !(coroutine.routine_.Current is YieldInstruction wait && wait.keepWaiting))
+                    if (!(coroutine.routine_.Current is YieldInstruction wait && wait.keepWaiting))
                         coroutine.done_ = !coroutine.routine_.MoveNext();
-                }
                 behaviour.coroutines_.RemoveAll(coroutine => coroutine.done_);
             }
             foreach (MonoBehaviour behaviour in Active())
@@ -171,12 +155,11 @@ namespace UnityEngine
                 Send(behaviour, "OnApplicationFocus", focus);
         }
 
-        static IEnumerable<MonoBehaviour> Active() => behaviours_.ToArray().Where(b => !b.destroyed_ && b.gameObject.activeInHierarchy);
+        static IEnumerable<MonoBehaviour> Active() => behaviours_.ToArray().Where(b => !b.destroyed_ && b.gameObject.activeSelf);
 
         internal static void Send(MonoBehaviour behaviour, string message, params object[] args)
         {
-            MethodInfo method = behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
+            behaviour.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, args);
         }
     }
 
@@ -188,15 +171,8 @@ namespace UnityEngine
         public Vector2 GetTextureOffset(string name) => offsets_[name];
     }
 
-    public class Renderer : Component
-    {
-        public Material material = new Material();
-    }
-
-    public class ParticleSystemRenderer : Renderer
-    {
-        public float lengthScale;
-    }
+    public class Renderer : Component { public Material material = new Material(); }
+    public class ParticleSystemRenderer : Renderer { public float lengthScale; }
 
     public struct Vector2
     {
@@ -216,7 +192,6 @@ namespace UnityEngine
             float m = magnitude;
             this = m > 1e-5f ? new Vector3(x / m, y / m, z / m) : new Vector3();
         }
-        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
@@ -225,13 +200,12 @@ namespace UnityEngine
     {
         public float x, y, z, w;
 
-        // The shortest turn from one direction to the other: about from × to, by the angle between them.
+        // The shortest turn from one direction to the other: about from × to, by the angle between them
+        // (none here for opposite directions).
         public static Quaternion FromToRotation(Vector3 from, Vector3 to)
         {
-            float lengths = from.magnitude * to.magnitude, dot = from.x * to.x + from.y * to.y + from.z * to.z;
-            Quaternion q = new Quaternion { x = from.y * to.z - from.z * to.y, y = from.z * to.x - from.x * to.z, z = from.x * to.y - from.y * to.x, w = lengths + dot };
-            if (q.w < 1e-6f * lengths) // opposite directions: half a turn about any axis across from
-                q = Math.Abs(from.x) > Math.Abs(from.z) ? new Quaternion { x = -from.y, y = from.x } : new Quaternion { y = -from.z, z = from.y };
+            float dot = from.x * to.x + from.y * to.y + from.z * to.z;
+            Quaternion q = new Quaternion { x = from.y * to.z - from.z * to.y, y = from.z * to.x - from.x * to.z, z = from.x * to.y - from.y * to.x, w = from.magnitude * to.magnitude + dot };
             float n = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
             return n > 0 ? new Quaternion { x = q.x / n, y = q.y / n, z = q.z / n, w = q.w / n } : new Quaternion { w = 1 };
         }
@@ -244,32 +218,88 @@ namespace UnityEngine
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
     }
 
-    public static class Time
-    {
-        public static float time, deltaTime;
-    }
-
-    public static class Debug
-    {
-        public static void Log(object message) => Console.WriteLine(message);
-    }
+    public static class Time { public static float time, deltaTime; }
+    public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
+    public static class Screen { public static int sleepTimeout; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
     public static class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        // Set by the host before the scripts run, as a player sets them from where it is installed.
+        // Set by the host, as a player sets them from where it is installed.
         public static string dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
         public static string persistentDataPath = Path.Combine(AppContext.BaseDirectory, "Persistent");
         public static string streamingAssetsPath => dataPath + "/StreamingAssets";
+        public static string identifier => "com.example.standin";
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        internal Task task_;
+        internal override bool keepWaiting => !task_.IsCompleted;
+    }
+
+    public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle => ((Task<AssetBundle>)task_).Result; }
+
+    public class AssetBundle : Object
+    {
+        private Dictionary<string, byte[]> assets_;
+
+        public static AssetBundle LoadFromFile(string path)
+        {
+            if (!File.Exists(path))
+                return null;
+            using (ZipArchive zip = ZipFile.OpenRead(path))
+                return new AssetBundle { assets_ = zip.Entries.ToDictionary(e => e.FullName, e => new BinaryReader(e.Open()).ReadBytes((int)e.Length)) };
+        }
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest { task_ = Task.Run(() => LoadFromFile(path)) };
+
+        public T LoadAsset<T>(string name) where T : Object
+        {
+            if (!assets_.TryGetValue(name, out byte[] bytes))
+                return null;
+            return typeof(T) == typeof(AssetBundleManifest) ? new AssetBundleManifest(Encoding.UTF8.GetString(bytes)) as T : new TextAsset { bytes = bytes } as T;
+        }
+        public void Unload(bool unloadAllLoadedObjects) => assets_.Clear();
+    }
+
+    public class AssetBundleManifest : Object
+    {
+        private Dictionary<string, string[]> bundles_;
+        internal AssetBundleManifest(string text) =>
+            bundles_ = text.Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(line => line.Split(' ')).ToDictionary(words => words[0]);
+
+        public string[] GetAllAssetBundles() => bundles_.Keys.ToArray();
+        public string[] GetAllDependencies(string name) => bundles_.TryGetValue(name, out string[] words) ? words.Skip(2).ToArray() : new string[0];
+        public Hash128 GetAssetBundleHash(string name) => new Hash128 { value_ = bundles_.TryGetValue(name, out string[] words) ? words[1] : null };
+    }
+
+    public struct Hash128 { internal string value_; }
+
+    public class TextAsset : Object
+    {
+        public byte[] bytes { get; internal set; }
+        public string text => Encoding.UTF8.GetString(bytes);
+    }
+
+    // Reads file:// URLs ("file:///" and an absolute path too) from disk, others through WebClient.
+    public class WWW : AsyncOperation
+    {
+        public WWW(string url) => task_ = Task.Run(() => url.StartsWith("file://") ? File.ReadAllBytes(LocalPath(url)) : new WebClient().DownloadData(url));
+        public byte[] bytes => ((Task<byte[]>)task_).Result;
+        public string error => task_.Exception?.InnerException.Message;
+
+        static string LocalPath(string url)
+        {
+            string path = url.Substring(7).TrimStart('/');
+            return Path.IsPathRooted(path) ? path : "/" + path;
+        }
     }
 }
 
 namespace UnityEngine.UI
 {
-    public class Text : Component
-    {
-        public string text;
-    }
+    public class Text : Component { public string text; }
 }

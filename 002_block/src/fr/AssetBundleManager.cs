@@ -7,8 +7,7 @@ using UnityEngine;
 namespace fr
 {
     /// <summary>
-    /// Loads the manifest bundle, then each bundle once, after the bundles it depends on. A bundle is
-    /// read from persistentDataPath where the updater has put it, else from StreamingAssets.
+    /// Loads each bundle once, after its dependencies, from persistentDataPath else StreamingAssets.
     /// </summary>
     public class AssetBundleManager : MonoBehaviour
     {

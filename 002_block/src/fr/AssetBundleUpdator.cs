@@ -6,9 +6,8 @@ using UnityEngine;
 namespace fr
 {
     /// <summary>
-    /// Copies the bundles from StreamingAssets into persistentDataPath once a RES_CONFIG.VERSION,
-    /// then brings in from RES_CONFIG.REMOTE_AB_URL the bundles whose hash has changed. Each phase
-    /// runs in a coroutine; an error from WWW is logged, and the phase goes on with what it has.
+    /// Copies the bundles into persistentDataPath once a VERSION, then brings in changed ones from
+    /// REMOTE_AB_URL. A WWW error is logged; the phase goes on with what it has.
     /// </summary>
     public class AssetBundleUpdator : MonoBehaviour
     {
@@ -39,15 +38,14 @@ namespace fr
 
         public void StartUpdate()
         {
-            // The new manifest comes last, once the bundles that it lists are in.
+            // The new manifest comes last, after the bundles that it lists.
             update_list_.Add(RES_CONFIG.ASSETS_DIR);
-            Begin(update_list_.Count);
+            done_ = 0;
+            total_ = update_list_.Count;
             StartCoroutine(Copy(RES_CONFIG.REMOTE_AB_URL, Application.persistentDataPath, update_list_.ToArray()));
         }
 
-        /// <summary>
-        /// The share of the running phase's files that is done; 1 once the phase is over.
-        /// </summary>
+        // The share of the running phase's files that is done; 1 once the phase is over.
         public float Progress()
         {
             return done_ * 1f / total_;
@@ -57,10 +55,10 @@ namespace fr
         {
             // On a phone StreamingAssets lies inside the package and is read as a URL.
             string url = Application.platform == RuntimePlatform.Android ? Application.streamingAssetsPath : "file:///" + Application.streamingAssetsPath;
-            Begin(2); // the manifest and the version file, then the bundles that the manifest lists
+            done_ = 0;
+            total_ = 2; // the manifest and the version file, then its bundles
             yield return StartCoroutine(Copy(url, Application.persistentDataPath, RES_CONFIG.ASSETS_DIR));
-            AssetBundleManifest manifest = LoadManifest(LocalPath(RES_CONFIG.ASSETS_DIR));
-            string[] names = manifest == null ? new string[0] : manifest.GetAllAssetBundles();
+            string[] names = LoadManifest(AssetBundleManager.GetPath(RES_CONFIG.ASSETS_DIR)).GetAllAssetBundles();
             total_ += names.Length;
             yield return StartCoroutine(Copy(url, Application.persistentDataPath, names));
             File.WriteAllText(LocalPath("version"), RES_CONFIG.VERSION);
@@ -70,14 +68,15 @@ namespace fr
         IEnumerator Check()
         {
             string folder = LocalPath("remote");
-            Begin(2); // the remote manifest, then the comparison
+            done_ = 0;
+            total_ = 2; // the remote manifest, then the comparison
             yield return StartCoroutine(Copy(RES_CONFIG.REMOTE_AB_URL, folder, RES_CONFIG.ASSETS_DIR));
             AssetBundleManifest local = LoadManifest(AssetBundleManager.GetPath(RES_CONFIG.ASSETS_DIR));
             AssetBundleManifest remote = LoadManifest(Path.Combine(folder, RES_CONFIG.ASSETS_DIR));
             update_list_.Clear();
             foreach (string name in remote == null ? new string[0] : remote.GetAllAssetBundles())
             {
-                if (local == null || !local.GetAssetBundleHash(name).Equals(remote.GetAssetBundleHash(name)))
+                if (!local.GetAssetBundleHash(name).Equals(remote.GetAssetBundleHash(name)))
                 {
                     update_list_.Add(name);
                 }
@@ -93,7 +92,7 @@ namespace fr
                 yield return www;
                 if (www.error != null)
                 {
-                    Debug.Log("AssetBundleUpdator: " + url + "/" + name + ": " + www.error);
+                    Debug.Log(url + "/" + name + ": " + www.error);
                 }
                 else
                 {
@@ -103,12 +102,6 @@ namespace fr
                 }
                 done_++;
             }
-        }
-
-        void Begin(int total)
-        {
-            done_ = 0;
-            total_ = total;
         }
 
         static AssetBundleManifest LoadManifest(string path)
