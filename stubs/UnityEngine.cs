@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine: only the members that the project's scripts call, and Host, which
-// plays the Unity player's part of running a scene frame by frame. Unity's bundle format is not
-// rebuilt: a bundle file is a zip of its assets by name; the manifest asset is text, a line a
-// bundle: "name hash dependency...".
+// plays the player's part. A bundle is a zip of its assets; the manifest, text: "name hash deps...".
 using System.Collections;
 using System.IO.Compression;
 using System.Net;

@@ -29,9 +29,20 @@ namespace fr
         {
             AssetBundleCreateRequest request = AssetBundle.LoadFromFileAsync(GetPath(RES_CONFIG.ASSETS_DIR));
             yield return request;
-            manifest = request.assetBundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
-            request.assetBundle.Unload(false);
+            manifest = ReadManifest(request.assetBundle);
             complete_cb();
+        }
+
+        // null for no bundle; the bundle is unloaded.
+        public static AssetBundleManifest ReadManifest(AssetBundle bundle)
+        {
+            if (bundle == null)
+            {
+                return null;
+            }
+            AssetBundleManifest manifest = bundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
+            bundle.Unload(false);
+            return manifest;
         }
 
         public AssetBundle LoadAssetBundle(string abname)

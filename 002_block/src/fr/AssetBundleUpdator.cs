@@ -106,14 +106,7 @@ namespace fr
 
         static AssetBundleManifest LoadManifest(string path)
         {
-            AssetBundle bundle = AssetBundle.LoadFromFile(path);
-            if (bundle == null)
-            {
-                return null;
-            }
-            AssetBundleManifest manifest = bundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
-            bundle.Unload(false);
-            return manifest;
+            return AssetBundleManager.ReadManifest(AssetBundle.LoadFromFile(path));
         }
 
         static string LocalPath(string name)
