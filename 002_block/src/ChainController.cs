@@ -49,15 +49,15 @@ public class ChainController : MonoBehaviour
         chain.transform.localPosition = src.transform.position;
         left.transform.localPosition = src.transform.position;
         right.transform.localPosition = dest.transform.position;
-        Vector3 vPayload = dest.transform.position - src.transform.position;
-        float kMagnitude = vPayload.magnitude;
+        Vector3 direction = dest.transform.position - src.transform.position;
+        float distance = direction.magnitude;
 		for (int i = 0; i < ps.Length; ++i) {
 			// Stretch grows with distance, e.g. a gap of 3.5 gives 2.857143 × 3.5 ≈ 10.
-			ps [i].lengthScale = 2.857143f * kMagnitude;
+			ps [i].lengthScale = 2.857143f * distance;
 
 		}
 
-        vPayload.Normalize();
-        chain.transform.rotation = Quaternion.FromToRotation(Vector3.forward, vPayload);
+        direction.Normalize();
+        chain.transform.rotation = Quaternion.FromToRotation(Vector3.forward, direction);
     }
 }
