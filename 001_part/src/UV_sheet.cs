@@ -20,7 +20,7 @@ public partial class UV_sheet : MonoBehaviour {
 	{
 		// A 4x4 grid gives each frame a 0.25x0.25 share of the texture.
 		this.singleTexSize = new Vector2(1.0f/this.countX, 1.0f/this.countY);
-		this.GetComponent<Renderer>().material.mainTextureScale = (Vector2)this.singleTexSize;
+		this.GetComponent<Renderer>().material.mainTextureScale = this.singleTexSize;
 	}
 	
 	public virtual void Update () 
